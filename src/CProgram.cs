@@ -507,12 +507,11 @@ namespace Inspect_BLL
             {
                 if (cProGroupList.Count == 0)//是否为空
                 {
-                    // With no groups yet, only a new group is requested through fpAddGroup. This
-                    // node is not added in this call, yet the method still returns 0 with an empty
-                    // sGroupName.
+                    // With no groups yet, a new group is requested through fpAddGroup; the node
+                    // is then added to that group below.
                     this.fpAddGroup("", true, true);
                 }
-                else
+                if (cProGroupList.Count > 0)
                 {
                     // With no group resolved from the insert location, the node is appended after
                     // nodeName2 in the last group.

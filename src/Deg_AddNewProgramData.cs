@@ -1,6 +1,7 @@
 namespace Inspect_BLL
 {
 	using Inspect_Model;
+	using CodeData;
 
 	/// <summary>
 	/// The item is passed by ref, so a handler may replace the caller's CProgramItem instance; the
@@ -26,4 +27,16 @@ namespace Inspect_BLL
 
 	public delegate void Del_AddGroup(string gName,bool isChange,bool bIsNew);
 	public delegate void Del_SetGroupDisplay(string sGroupName, bool bShow);
+
+	public delegate int Deg_AddProgNodeCmd(CProgNodeData cProg, string sName, bool bIsChange);
+
+	public delegate void Deg_AddProg(enumProgNodeType eType, string sName, CCmdSingleList cmdList);
+
+	public delegate bool Deg_SetProSingleParam(string sParam, enumProgNodeType eType);
+
+	public delegate void Def_ClearDatas();
+
+	public delegate void Deg_DisCamera(CCamera cCamera);
+
+	public delegate int Deg_ModifyProgNodeCmd(CProgNodeData cProg, string sName);
 }
