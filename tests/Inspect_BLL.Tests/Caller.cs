@@ -94,6 +94,13 @@ namespace Inspect_BLL.Tests
             return new[] { x, y, z };
         }
 
+        public double[] Matrix()
+        {
+            double[] d = new double[12];
+            ws.cPcsMange.cPcsManageData.cActPcs.cSysData.cMatrix.GetData(ref d);
+            return d;
+        }
+
         public static void Near(double[] expected, double[] actual)
         {
             Assert.Equal(expected.Length, actual.Length);

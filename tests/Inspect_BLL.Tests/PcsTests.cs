@@ -20,13 +20,6 @@ namespace Inspect_BLL.Tests
 
         private static readonly double s = Math.Sqrt(0.5);
 
-        private double[] Matrix()
-        {
-            double[] d = new double[12];
-            pcs.cActPcs.cSysData.cMatrix.GetData(ref d);
-            return d;
-        }
-
         private static CDataCell Cell(double x, double y, double z, double i, double j, double k)
         {
             return new CDataCell(new CPnt(x, y, z), new CVec(i, j, k, false));
@@ -75,10 +68,10 @@ namespace Inspect_BLL.Tests
             pcs.Offset_ByGeo(enumPcsType.Act, Cell(5, 0, 0, 0, 0, 0), new[] { true, false, false }, ref cmd, ref sInfo);
             ws.SavePcs("P1", "P1", null);
             Assert.Equal(0, ws.LoadPcs(CPubData.sMachinePCS));
-            Assert.Equal(0d, Matrix()[9]);
+            Assert.Equal(0d, caller.Matrix()[9]);
             Assert.Equal(CPubData.sMachinePCS, pcs.cNorPcs.cSysData.sCoordName);
             Assert.Equal(0, ws.LoadPcs("P1"));
-            Assert.Equal(5d, Matrix()[9]);
+            Assert.Equal(5d, caller.Matrix()[9]);
             Assert.Equal(5d, caller.matrices.Last()[9]);
             Assert.Equal(CPubData.sMachinePCS, pcs.cNorPcs.cSysData.sCoordName);
             Assert.Equal(new[] { eMsKey.LOAD_PCS, eMsKey.LOAD_PCS }, caller.addedProgs.Select(p => p.sKey));
@@ -100,14 +93,14 @@ namespace Inspect_BLL.Tests
             Assert.Equal(eMsKey.DEFINE_SPACE_AXIS, cmd.sKey);
             Assert.StartsWith("DEFINE-SPACE-AXIS(\"ZPlus\"", cmd.sCmd);
             pcs.Offset_ByGeo(enumPcsType.Act, ((CSpecialGeometory)pnt.cData.NormGeo()).cDataCell.copy_pcs(ws.cPcsMange), new[] { false, false, true }, ref cmd, ref sInfo);
-            Caller.Near(new[] { 1, 0, 0, 0, s, -s, 0, s, s, 0, 25, 25 }, Matrix());
+            Caller.Near(new[] { 1, 0, 0, 0, s, -s, 0, s, s, 0, 25, 25 }, caller.Matrix());
             Caller.Near(new[] { 10, -10 * s, 0 }, caller.Cur(pnt));
             pcs.PlaneRotation(enumPcsType.Act, enumAxis.ZPlus, 90, ref cmd, ref sInfo);
             Assert.Equal("PLANE-ROTATION(\"ZPlus\",\"90\")", cmd.sCmd);
             Caller.Near(new[] { -10 * s, -10, 0 }, caller.Cur(pnt));
-            Caller.Near(new[] { 0, s, -s, -1, 0, 0, 0, s, s, 0, 25, 25 }, Matrix());
+            Caller.Near(new[] { 0, s, -s, -1, 0, 0, 0, s, s, 0, 25, 25 }, caller.Matrix());
             pcs.PlaneRotation(enumPcsType.Act, enumAxis.ZMinus, 90, ref cmd, ref sInfo);
-            Caller.Near(new[] { 1, 0, 0, 0, s, -s, 0, s, s, 0, 25, 25 }, Matrix());
+            Caller.Near(new[] { 1, 0, 0, 0, s, -s, 0, s, s, 0, 25, 25 }, caller.Matrix());
         }
 
         [Fact]
@@ -116,16 +109,16 @@ namespace Inspect_BLL.Tests
             CCmdData cmd = new CCmdData();
             string sInfo = "";
             pcs.DefineSpaceAxis(enumPcsType.Act, Cell(0, 0, 0, 0, 0, 2), enumAxis.ZMinus, ref cmd, ref sInfo, false);
-            Caller.Near(new double[] { 1, 0, 0, 0, -1, 0, 0, 0, -1, 0, 0, 0 }, Matrix());
+            Caller.Near(new double[] { 1, 0, 0, 0, -1, 0, 0, 0, -1, 0, 0, 0 }, caller.Matrix());
             pcs.DefinePlaneAxis(enumPcsType.Act, Cell(0, 0, 0, 1, 1, 5), enumAxis.YPlus, ref cmd, ref sInfo, false);
-            Caller.Near(new double[] { s, s, 0, s, -s, 0, 0, 0, -1, 0, 0, 0 }, Matrix());
+            Caller.Near(new double[] { s, s, 0, s, -s, 0, 0, 0, -1, 0, 0, 0 }, caller.Matrix());
             Assert.Equal("", sInfo);
             Assert.Equal(-1, pcs.DefineSpaceAxis(enumPcsType.Act, Cell(0, 0, 0, 0, 0, 0), enumAxis.XPlus, ref cmd, ref sInfo, false));
             Assert.NotEqual("", sInfo);
             sInfo = "";
             Assert.Equal(-1, pcs.DefinePlaneAxis(enumPcsType.Act, Cell(0, 0, 0, 0, 0, 1), enumAxis.XPlus, ref cmd, ref sInfo, false));
             Assert.NotEqual("", sInfo);
-            Caller.Near(new double[] { s, s, 0, s, -s, 0, 0, 0, -1, 0, 0, 0 }, Matrix());
+            Caller.Near(new double[] { s, s, 0, s, -s, 0, 0, 0, -1, 0, 0, 0 }, caller.Matrix());
         }
     }
 }
