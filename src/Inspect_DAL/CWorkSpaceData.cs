@@ -38,6 +38,10 @@ namespace Inspect_DAL
         public static bool WritePrivateProfileString(string section, string key, string value, string file)
         {
             file = file.Replace('\\', Path.DirectorySeparatorChar);
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(file))))
+            {
+                return false;
+            }
             List<string> lines = File.Exists(file) ? new List<string>(File.ReadAllLines(file)) : new List<string>();
             int nSection = lines.FindIndex(line => line.Trim() == "[" + section + "]");
             if (nSection < 0)
@@ -58,10 +62,6 @@ namespace Inspect_DAL
             else
             {
                 lines[nKey] = key + "=" + value;
-            }
-            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(file))))
-            {
-                return false;
             }
             File.WriteAllLines(file, lines);
             return true;

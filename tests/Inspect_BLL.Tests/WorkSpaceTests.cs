@@ -71,13 +71,13 @@ namespace Inspect_BLL.Tests
             string sFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(sFolder, "proj"));
             string sProject = Path.Combine(sFolder, "proj", "F_Project.pro");
-            File.WriteAllLines(sProject, new[] { "[Info]", "Name=x", "[FilePath]", "Cad=F.cad" });
+            File.WriteAllLines(sProject, new[] { "[FilePath]", "Cad=F.cad", "[Info]", "Name=x" });
             ws.cReportData.cTitleItems["零件"] = "壳体";
             ws.cReportData.cTitleItems["日期"] = "2026-12-13";
             ws.IserOtherData(sFolder, "proj", "F");
-            Assert.Equal(new[] { "[Info]", "Name=x", "[FilePath]", "Cad=F.cad", "Report=F_Report.rep" }, File.ReadAllLines(sProject));
+            Assert.Equal(new[] { "[FilePath]", "Cad=F.cad", "Report=F_Report.rep", "[Info]", "Name=x" }, File.ReadAllLines(sProject));
             CWorkSpaceData.WritePrivateProfileString("FilePath", "Report", "G_Report.rep", sProject);
-            Assert.Equal("Report=G_Report.rep", File.ReadAllLines(sProject).Last());
+            Assert.Equal("Report=G_Report.rep", File.ReadAllLines(sProject)[2]);
 
             string sInfo = "";
             ws.cReportData.Init();
