@@ -122,7 +122,7 @@ namespace CoordSystem
             int ib = (ia + 1) % 3;
             int ic = (ia + 2) % 3;
             double[][] axes = GetAxes(sys);
-            double[] b = Unit(Minus(axes[ib], Scale(v, Dot(axes[ib], v))));
+            double[] b = SquareTo(axes[ib], v);
             if (b != null)
             {
                 axes[ib] = b;
@@ -130,7 +130,7 @@ namespace CoordSystem
             }
             else
             {
-                axes[ic] = Unit(Minus(axes[ic], Scale(v, Dot(axes[ic], v))));
+                axes[ic] = SquareTo(axes[ic], v);
                 axes[ib] = Cross(axes[ic], v);
             }
             axes[ia] = v;
@@ -154,7 +154,7 @@ namespace CoordSystem
             int it = ia == 2 ? 0 : 2;
             int io = 3 - ia - it;
             double[][] axes = GetAxes(sys);
-            v = Unit(Minus(v, Scale(axes[it], Dot(v, axes[it]))));
+            v = SquareTo(v, axes[it]);
             if (v == null)
             {
                 sInfo = "矢量与第三轴平行，无法定义平面轴!";
@@ -287,6 +287,14 @@ namespace CoordSystem
         private static double[] Minus(double[] a, double[] b)
         {
             return Plus(a, Scale(b, -1d));
+        }
+
+        /// <summary>
+        /// a 去掉在单位矢量 v 上的分量后单位化，为零时返回 null
+        /// </summary>
+        private static double[] SquareTo(double[] a, double[] v)
+        {
+            return Unit(Minus(a, Scale(v, Dot(a, v))));
         }
 
         /// <summary>
