@@ -159,7 +159,7 @@ namespace Inspect_BLL
                 return false;
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace Inspect_BLL.Tests
         public void J2_InsertLocationResolvesToAGroup()
         {
             TwoGroups();
-            program.SetInsertNode("b1");
+            Assert.True(program.SetInsertNode("b1"));
             Assert.Equal("b1", CPubData.cInsertLocName);
             Assert.Equal("B", program.GetGroupNameByInsName());
             program.SetInsertNode("nowhere");
@@ -63,7 +63,7 @@ namespace Inspect_BLL.Tests
             Assert.Equal("", program.GetGroupNameByInsName());
             Assert.Equal("A", program.GetGroupNameByInsName("A"));
             program.DeleteNode("a2");
-            program.SetInsertNode();
+            Assert.False(program.SetInsertNode());
             Assert.Equal("B", CPubData.cInsertLocName);
         }
 
