@@ -809,7 +809,7 @@ namespace Inspect_BLL
                 return -1;
             }
             sResult = sResult.Trim();
-            if (sResult.Length < 0)
+            if (sResult.Length <= 0)
             {
                 return -1;
             }
