@@ -184,10 +184,10 @@ namespace Inspect_BLL
             }
             else//插入节点的名字为节点的名字
             {
-                string group2 = GetGroupByFirstNode(sInsName);
-                if (group2 != null)
+                string sFirstNodeGroup = GetGroupByFirstNode(sInsName);
+                if (sFirstNodeGroup != null)
                 {
-                    sName = group2;
+                    sName = sFirstNodeGroup;
                 }
                 else if (Def != null && Def != "")
                 {
@@ -499,8 +499,8 @@ namespace Inspect_BLL
 
             
             // The insert location is read before GetGroupNameByInsName, which resolves it to a
-            // group. nodeName2 is later passed as the node to insert after.
-            string nodeName2 = CPubData.cInsertLocName;//默认插入到新生成好的组后面
+            // group. sInsName is later passed as the node to insert after.
+            string sInsName = CPubData.cInsertLocName;//默认插入到新生成好的组后面
             gName = this.GetGroupNameByInsName();
             this.ConvertToItem(ref  cProgNodeData);//把指令转成项
             if (gName == null || gName == "")
@@ -514,9 +514,9 @@ namespace Inspect_BLL
                 if (cProGroupList.Count > 0)
                 {
                     // With no group resolved from the insert location, the node is appended after
-                    // nodeName2 in the last group.
+                    // sInsName in the last group.
                     gName = cProGroupList[cProGroupList.Count-1].gName;
-                    cProGroupList[cProGroupList.Count-1].AddProgNode(cProgNodeData, nodeName2, nodeName);
+                    cProGroupList[cProGroupList.Count-1].AddProgNode(cProgNodeData, sInsName, nodeName);
                 }
             }
             else
@@ -528,13 +528,13 @@ namespace Inspect_BLL
                 }
                 // When the insert location names the group itself, "" is passed as the position
                 // instead of the group name.
-                if (gName == nodeName2)
+                if (gName == sInsName)
                 {
                     group.AddProgNode(cProgNodeData, "", nodeName);
                 }
                 else
                 {
-                    group.AddProgNode(cProgNodeData, nodeName2, nodeName);
+                    group.AddProgNode(cProgNodeData, sInsName, nodeName);
                 }
                 
             }
@@ -884,10 +884,10 @@ namespace Inspect_BLL
             {
                 // Counts the steps of every group and skips null groups. The groups themselves are
                 // not counted.
-                CProGroupBase cCubeGroup = this.cProGroupList[i];
-                if (cCubeGroup != null)
+                CProGroupBase cGroup = this.cProGroupList[i];
+                if (cGroup != null)
                 {
-                    num += cCubeGroup.cProgramNodes.Count;
+                    num += cGroup.cProgramNodes.Count;
                 }
             }
             return num;
