@@ -332,9 +332,8 @@ namespace Inspect_BLL
             // parameters are not being set, so replaying a program does not record it again.
             if (!CPubData.bRuning && !CPubData.IsSettingProParams)
             {
-                string sCmd = "CLEAR-RESULT";
                 List<string> paraList = new List<string>();
-                paraList.Add(sCmd);
+                paraList.Add("CLEAR-RESULT");
                 CCmdSingleList cmdList = new CCmdSingleList();
                 cmdList.Add(new CCmdSingleData(eMsKey.CLEAR_RESULT, paraList));
                 fpAddProg(enumProgNodeType.ClearResult, "", cmdList);
@@ -796,7 +795,7 @@ namespace Inspect_BLL
             // -1 at once. Other names are always saved as the actual system.
             if (CPubData.sMachinePCS != sPcsName)
             {
-                sResult = cPcsMange.cPcsManageData.SavePcs(sPcsName, oldName, true, enumPcsType.Act).ToString();
+                sResult = cPcsMange.cPcsManageData.SavePcs(sPcsName, oldName, true, enumPcsType.Act);
                 if (eType == enumPcsType.Act)
                 {
                     double[] matrix = new double[12];
@@ -1060,12 +1059,11 @@ namespace Inspect_BLL
         public List<string> GetDisplayEleList()
         {
             List<string> nameList = new List<string>();
-            CElementList eleList = cElements;
-            if (eleList.Count > 0)
+            if (cElements.Count > 0)
             {
-                for (int i = 0; i < eleList.Count; i++)
+                for (int i = 0; i < cElements.Count; i++)
                 {
-                    CElement ele = eleList[i];
+                    CElement ele = cElements[i];
                     if (ele.cPara.bDisplay)
                     {
                         nameList.Add(ele.cPara.sName);
