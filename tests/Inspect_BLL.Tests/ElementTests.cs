@@ -27,7 +27,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J17_CreateNewGeoNamesTheElementFromTheSettings()
+        public void CreateNewGeoNamesTheElementFromTheSettings()
         {
             CElement ele = ws.CreateNewGeo(enumEleType.Line, "Line", "Measure");
             Assert.IsType<CLine>(ele);
@@ -39,7 +39,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J18_JudgeGeoTypeFindsWhatThePointsAre()
+        public void JudgeGeoTypeFindsWhatThePointsAre()
         {
             Points(1, 2, 3, 1, 2, 3);
             Assert.Equal(enumEleType.Point, ws.JudgeGeoType());
@@ -53,7 +53,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J19_BuildFitsTheElementAndRecordsIt()
+        public void BuildFitsTheElementAndRecordsIt()
         {
             CElement plane = caller.Measure(enumEleType.Plane, 0, 0, 1, 10, 0, 2, 0, 10, 3, 10, 10, 4);
             double n = Math.Sqrt(0.01 + 0.04 + 1);
@@ -86,7 +86,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J20_ElementsAreFoundByNameDatumOrBasePlane()
+        public void ElementsAreFoundByNameDatumOrBasePlane()
         {
             CElement plane = caller.Measure(enumEleType.Plane, 0, 0, 0, 1, 0, 0, 0, 1, 0);
             CElement point = caller.Measure(enumEleType.Point, 4, 5, 6);
@@ -105,7 +105,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J21_ResultDataHoldsEveryElementsData()
+        public void ResultDataHoldsEveryElementsData()
         {
             Assert.Null(ws.GetResultData());
             CElement point = caller.Measure(enumEleType.Point, 4, 5, 6);
@@ -113,7 +113,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J14_NameCountersFollowTheElementNames()
+        public void NameCountersFollowTheElementNames()
         {
             CElement point = caller.Measure(enumEleType.Point, 4, 5, 6);
             point.cPara.sName = "PT7";
@@ -128,7 +128,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J13_AttachPlaneComesInTheCurrentPcs()
+        public void AttachPlaneComesInTheCurrentPcs()
         {
             CElement plane = caller.Measure(enumEleType.Plane, 0, 0, 5, 1, 0, 5, 0, 1, 5);
             CElement line = ws.CreateNewGeo(enumEleType.Line, "Line", "Construct");
@@ -150,7 +150,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J25_SetupPcsAlignsOnPlaneLineAndPoint()
+        public void SetupPcsAlignsOnPlaneLineAndPoint()
         {
             // The part's frame: origin O, Z tilted to (0, 0.6, 0.8), X turned 30 degrees.
             double[] o = { 100, 50, 20 }, ez = { 0, 0.6, 0.8 }, ex = { Math.Sqrt(0.75), 0.4, -0.3 };
@@ -176,7 +176,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J25_SetupStepPcsAndSetPcsAlignSetTheXAxis()
+        public void SetupStepPcsAndSetPcsAlignSetTheXAxis()
         {
             CElement plane = caller.Measure(enumEleType.Plane, 0, 40, 0, 0, 40, 10, 10, 40, 0);
             CElement point = caller.Measure(enumEleType.Point, 3, 45, 2);
@@ -190,7 +190,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J26_CalMachinParaTurnsTheSystemWhenXIsNegative()
+        public void CalMachinParaTurnsTheSystemWhenXIsNegative()
         {
             caller.Measure(enumEleType.Point, -4, 2, 1);
             CElement right = caller.Measure(enumEleType.Point, 4, 2, 1);
@@ -204,7 +204,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J28_AssistPlaneOfAPlaneOrLineButNotAPoint()
+        public void AssistPlaneOfAPlaneOrLineButNotAPoint()
         {
             CElement line = caller.Measure(enumEleType.Line, 1, 1, 0, 1, 1, 4);
             Assert.Equal(0, ws.CalAssistGeometory(line, ""));

@@ -26,7 +26,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J16_NewPcsTakesTheNextName()
+        public void NewPcsTakesTheNextName()
         {
             CCoordSystem sys = new CCoordSystem();
             Assert.True(ws.CreateNewPCS(ref sys));
@@ -39,7 +39,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J24_SavePcsStoresTheSystemAndRecordsTheStep()
+        public void SavePcsStoresTheSystemAndRecordsTheStep()
         {
             CCmdData cmd = new CCmdData();
             string sInfo = "";
@@ -61,7 +61,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J23_LoadPcsMakesASavedSystemCurrent()
+        public void LoadPcsMakesASavedSystemCurrent()
         {
             CCmdData cmd = new CCmdData();
             string sInfo = "";

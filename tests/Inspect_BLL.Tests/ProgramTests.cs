@@ -32,7 +32,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J1_CommandsAndItemsConvertBothWays()
+        public void CommandsAndItemsConvertBothWays()
         {
             CProgNodeData node = Caller.Step("a1", enumProgNodeType.检测循环始, eMsKey.第几种工件, "P1");
             node.Cmds.Add(new CCmdData("", eMsKey.工件坐标系));
@@ -51,7 +51,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J2_InsertLocationResolvesToAGroup()
+        public void InsertLocationResolvesToAGroup()
         {
             TwoGroups();
             Assert.True(program.SetInsertNode("b1"));
@@ -68,7 +68,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J3_LookUpsFindGroupsStepsItemsAndCells()
+        public void LookUpsFindGroupsStepsItemsAndCells()
         {
             TwoGroups();
             CProgNodeData found = null;
@@ -101,7 +101,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J4_AddedStepsGoAfterTheInsertLocation()
+        public void AddedStepsGoAfterTheInsertLocation()
         {
             TwoGroups();
             CPubData.cInsertLocName = "a1";
@@ -140,7 +140,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J5_ModifyNodeReplacesTheNamedStep()
+        public void ModifyNodeReplacesTheNamedStep()
         {
             TwoGroups();
             CProgNodeData node = Caller.Step("a9", enumProgNodeType.Pcs, eMsKey.LOAD_PCS, "X");
@@ -152,7 +152,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J6_DeleteGroupsAndSteps()
+        public void DeleteGroupsAndSteps()
         {
             TwoGroups();
             Assert.True(program.DeleteNode("A", "a1"));
@@ -165,7 +165,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J7_ParamsComeFromTheNearestSettingStepBefore()
+        public void ParamsComeFromTheNearestSettingStepBefore()
         {
             TwoGroups();
             program.AddNode("A", Caller.Step("mv", enumProgNodeType.移动方式设置, eMsKey.安全运行, "2"), "mv");
@@ -195,7 +195,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J8_EleNameIsOkRefusesEmptyAndRepeatedNames()
+        public void EleNameIsOkRefusesEmptyAndRepeatedNames()
         {
             TwoGroups();
             string sInfo = "";
@@ -208,7 +208,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J9_GetProgNumCountsEveryStep()
+        public void GetProgNumCountsEveryStep()
         {
             Assert.Equal(0, program.GetProgNum());
             TwoGroups();

@@ -20,7 +20,7 @@ namespace Inspect_BLL.Tests
         private CWorkSpace ws { get { return caller.ws; } }
 
         [Fact]
-        public void J15_SettingsGiveEachTypeItsDataAndTheDisplayFlags()
+        public void SettingsGiveEachTypeItsDataAndTheDisplayFlags()
         {
             int nNum = 0;
             Assert.True(ws.getGeoMinPntNums(enumEleType.Plane, ref nNum));
@@ -42,7 +42,7 @@ namespace Inspect_BLL.Tests
         private string BackUp { get { return AppDomain.CurrentDomain.BaseDirectory + "/TempFolder/ReportTitle_Report.rep"; } }
 
         [Fact]
-        public void J10_SnapshotRestoresProgramDatumsViewsAndPcs()
+        public void SnapshotRestoresProgramDatumsViewsAndPcs()
         {
             CElement plane = caller.Measure(enumEleType.Plane, 0, 0, 0, 1, 0, 0, 0, 1, 0);
             ws.baseEles.Add("A", "PL0");
@@ -66,7 +66,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J11_ReportIsSavedBesideTheProjectAndReopened()
+        public void ReportIsSavedBesideTheProjectAndReopened()
         {
             string sFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(sFolder, "proj"));
@@ -98,7 +98,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J12_ClearReportDataRecordsAStepOutsideARun()
+        public void ClearReportDataRecordsAStepOutsideARun()
         {
             ws.ClearReportData();
             CPubData.bRuning = true;
@@ -112,7 +112,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J22_ClearWorkspaceResetsViewsAndPcsOnlyWhenAsked()
+        public void ClearWorkspaceResetsViewsAndPcsOnlyWhenAsked()
         {
             CElement plane = caller.Measure(enumEleType.Plane, 0, 0, 0, 1, 0, 0, 0, 1, 0);
             ws.baseEles.Add("A", "PL0");
@@ -132,7 +132,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J27_CommandsAreHandedOnToTheCaller()
+        public void CommandsAreHandedOnToTheCaller()
         {
             Assert.Equal(0, ws.ExecuteStrCmd("ELECTROD-A", "1"));
             ws.ExecuteStrCmd("ELECTRODPCSVALUE-B", "2");
@@ -150,7 +150,7 @@ namespace Inspect_BLL.Tests
         }
 
         [Fact]
-        public void J29_ViewKeepsTheShownElementsAndThePcs()
+        public void ViewKeepsTheShownElementsAndThePcs()
         {
             CElement plane = caller.Measure(enumEleType.Plane, 0, 0, 0, 1, 0, 0, 0, 1, 0);
             caller.Measure(enumEleType.Point, 1, 2, 3).cPara.bDisplay = false;
